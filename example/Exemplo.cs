@@ -55,7 +55,7 @@ public static class Exemplo
         tiro.AddComponent<Collider>();
         tiro.AddComponent<MeshRenderer>();
 
-        camera = Objeto<Camera>(20, 10, 0).gameObject;
+        camera = Objeto<Camera>(20, 10, 0, "MainCamera").gameObject;
         placa = Objeto<LookAtCameraBehaviour>(0, 2, 10).transform;
         olhar = Objeto<LookAtBehaviour>(-5, 3, 0);
         olhar.Target = player.transform;

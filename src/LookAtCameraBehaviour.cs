@@ -11,9 +11,9 @@ public class LookAtCameraBehaviour : MonoBehaviour
 	// Update is called once per frame
 	void Update () 
 	{
-		// Camera.current can be null outside rendering, so the frame is skipped.
-		if (Camera.current == null) return;
+		// Camera.main is null without a camera tagged MainCamera, so the frame is skipped.
+		if (Camera.main == null) return;
 		// The camera's own height is ignored, so the object only turns around Y.
-		this.transform.LookAt(new Vector3 (Camera.current.transform.position.x, this.transform.position.y, Camera.current.transform.position.z));
+		this.transform.LookAt(new Vector3 (Camera.main.transform.position.x, this.transform.position.y, Camera.main.transform.position.z));
 	}
 }

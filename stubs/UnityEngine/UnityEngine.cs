@@ -199,8 +199,8 @@ namespace UnityEngine
 
     public class Camera : Component
     {
-        public static Camera current =>
-            Engine.objetos.Where(o => o.activeSelf).SelectMany(o => o.componentes).OfType<Camera>().FirstOrDefault();
+        public static Camera current => null; // set only while a camera renders
+        public static Camera main => GameObject.FindGameObjectWithTag("MainCamera")?.GetComponent<Camera>();
     }
 
     // The frame loop: one Step, one frame of dt seconds.
