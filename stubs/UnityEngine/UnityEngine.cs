@@ -199,7 +199,6 @@ namespace UnityEngine
 
     public class Camera : Component
     {
-        public static Camera current => null; // set only while a camera renders
         public static Camera main => GameObject.FindGameObjectWithTag("MainCamera")?.GetComponent<Camera>();
     }
 
