@@ -47,11 +47,11 @@ public class Farmer : MonoBehaviour
         {
             _anim.SetBool("andar", true);
             PlayWalkSound();
-            var deelgantePara = new Vector3(_player.transform.position.x, transform.position.y, _player.transform.position.z);
+            var alvo = new Vector3(_player.transform.position.x, transform.position.y, _player.transform.position.z);
             // Looks at the point mirrored behind him, so he faces away from the player; the
             // model's forward axis is presumably reversed.
-            transform.LookAt(2 * transform.position - deelgantePara);
-            transform.position = Vector3.MoveTowards(transform.position, deelgantePara, _velocidadeMovimento * Time.deltaTime); //Persegue o player
+            transform.LookAt(2 * transform.position - alvo);
+            transform.position = Vector3.MoveTowards(transform.position, alvo, _velocidadeMovimento * Time.deltaTime); //Persegue o player
         }
         else
         {
@@ -72,8 +72,8 @@ public class Farmer : MonoBehaviour
         _audiosource.loop = false;
         if (_naMira)
         {
-            var deelgantePara = new Vector3(_player.transform.position.x, transform.position.y, _player.transform.position.z);
-            transform.LookAt(2 * transform.position - deelgantePara);
+            var alvo = new Vector3(_player.transform.position.x, transform.position.y, _player.transform.position.z);
+            transform.LookAt(2 * transform.position - alvo);
         }
         // While in range this runs every frame, so the stored target keeps tracking the player
         // until Atirar fires; only the first call starts the aim.
