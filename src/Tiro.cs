@@ -31,13 +31,13 @@ public class Tiro : MonoBehaviour
             _vida.text = GameManager.centralDados._vida.ToString();
             Debug.Log("Acertou Player");
             GameManager.centralDados.tomarDano(10);
-            GameObject[] tr= GameObject.FindGameObjectsWithTag("Vaca");
-            for(int i = 0; i<tr.Length; i++)
+            GameObject[] vacas= GameObject.FindGameObjectsWithTag("Vaca");
+            for(int i = 0; i<vacas.Length; i++)
             {
                 // Cows without gravity are the ones being carried; only those flee.
-                if (!tr[i].GetComponent<Rigidbody>().useGravity)
+                if (!vacas[i].GetComponent<Rigidbody>().useGravity)
                 {
-                    tr[i].GetComponent<Cow>().Fugir();
+                    vacas[i].GetComponent<Cow>().Fugir();
                 }
             }
             // Hidden at once but kept 1 s more so the hit sound can finish.
